@@ -112,6 +112,9 @@ public class NovelManager : MonoBehaviour
 
     private bool isSaveMode;
     private bool isLoadMode;
+
+    //ロードするセーブスロットの番号
+    private int loadSlotNum;
     #endregion
 
     #region StartFunction
@@ -161,13 +164,12 @@ public class NovelManager : MonoBehaviour
     #region OnClickStringFunction
     private IEnumerator OnClickToNextString()//表示されたテキストをクリックすると経過する処理を記述(一番肝心な部分)
     {
-        for (; ; )//クリックする度に経過
+        while (currentTextLine < scenarioList.Count)//クリックする度に経過
         {
 
             // Each pass handles one scenario line; lines starting with '/' and empty lines were
             // already removed by ToListString, so tmp[0] is safe unless a line holds only
-            // whitespace or "\r". Running past the last line throws, since nothing stops the loop
-            // at scenarioList.Count.
+            // whitespace or "\r". The loop ends after the last line, which stays on screen.
             tmp = scenarioList[currentTextLine];
             // A leading '#' marks a command line; everything else is dialogue in the form
             // "name：text" with a full-width colon.
@@ -996,12 +998,13 @@ public class NovelManager : MonoBehaviour
     //ロード直後に一度呼ばれるようにしておく（coroutineで処理している）
     public void GetSaveData()
     {
-        sd = saveDataObject.GetComponent<SaveDataManager>().DoLoad();
+        sd = saveDataObject.GetComponent<SaveDataManager>().DoLoad(loadSlotNum);
     }
 
     //SaveLoadUIから受け取った番号からSaveManagerを呼び出して値を展開する
-    public void LoadCoroutine()
+    public void LoadCoroutine(int slotNum)
     {
+        loadSlotNum = slotNum;
         // This stops the script loop, any typing and any running command before the saved state is
         // restored.
         StopAllCoroutines();

@@ -99,10 +99,9 @@ public class SaveDataManager : MonoBehaviour
     }
 
     //ロード
-    public SaveDatas DoLoad()
+    public SaveDatas DoLoad(int slotNum)
     {
-        // Always reads index 1, whichever slot was chosen for loading.
-        return SaveDataManagement.LoadJsonData(filePath[1]);
+        return SaveDataManagement.LoadJsonData(filePath[slotNum]);
     }
 
     //セーブスロットのオブジェクトの管理
@@ -204,7 +203,7 @@ public class SaveDataManager : MonoBehaviour
                     {
                         saveConfirm.SetActive(false);
                         // The load itself is left to NovelManager; this coroutine only confirms.
-                        NovelManagerObject.GetComponent<NovelManager>().LoadCoroutine();
+                        NovelManagerObject.GetComponent<NovelManager>().LoadCoroutine(i + currentSavePage * 4 - 3);
                     }
                     else if (noSave)                                                                            //noSaveがクリックされたらセーブ確認UIを非表示
                     {
