@@ -14,7 +14,7 @@ namespace UnityEngine
 
         public GameObject gameObject { get { return this; } }
 
-        //A RectTransform among the types becomes its transform, as UI objects have
+        //Adds the components of those types; a RectTransform among them becomes its transform, as UI objects have
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
@@ -25,7 +25,7 @@ namespace UnityEngine
             {
                 if (!typeof(Transform).IsAssignableFrom(type))
                 {
-                    AddComponent(type);
+                    Attach((Component)Activator.CreateInstance(type));
                 }
             }
         }
@@ -38,16 +38,6 @@ namespace UnityEngine
         public void SetActive(bool value)
         {
             activeSelf = value;
-        }
-
-        public T AddComponent<T>() where T : Component
-        {
-            return (T)AddComponent(typeof(T));
-        }
-
-        public Component AddComponent(Type type)
-        {
-            return Attach((Component)Activator.CreateInstance(type));
         }
 
         public T GetComponent<T>()
