@@ -2,6 +2,7 @@
 // and from the save files.
 using System.IO;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class SaveLoadTests : SceneTest
@@ -27,8 +28,8 @@ public class SaveLoadTests : SceneTest
         Assert.Equal(new[] { 0, 0, 1, 0, 0 }, saved.charNum);
         Assert.Equal("haruka_smile", saved.charName[2]);
         Assert.Equal("room", saved.currentBackName);
-        Assert.Equal("セーブデータ2", GameObject.Find("Slot2").transform.GetChild(2).GetComponent<UnityEngine.UI.Text>().text);
-        Assert.Equal("room", GameObject.Find("Slot2").transform.GetChild(1).GetComponent<UnityEngine.UI.Image>().sprite.name);
+        Assert.Equal("セーブデータ2", GameObject.Find("Slot2").transform.GetChild(2).GetComponent<Text>().text);
+        Assert.Equal("room", GameObject.Find("Slot2").transform.GetChild(1).GetComponent<Image>().sprite.name);
 
         Do("click Close", "wait 0.5", "click SaveUI", "wait 0.1", "click Slot2");
         Assert.Equal("そのスロットには既に\nデータが存在します\n上書きしますか？", TextOf("Message"));
@@ -81,7 +82,7 @@ public class SaveLoadTests : SceneTest
         Play("Stage", "wait 1.5", "click SaveUI", "wait 0.1", "click Next", "wait 0.1", "click Slot5", "click Yes", "wait 0.1");
         Assert.NotNull(SaveFile(5));
         Assert.Null(SaveFile(1));
-        Assert.Equal("セーブデータ5", GameObject.Find("Slot5").transform.GetChild(2).GetComponent<UnityEngine.UI.Text>().text);
+        Assert.Equal("セーブデータ5", GameObject.Find("Slot5").transform.GetChild(2).GetComponent<Text>().text);
     }
 
     [Fact]
