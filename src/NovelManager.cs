@@ -169,7 +169,7 @@ public class NovelManager : MonoBehaviour
 
             // Each pass handles one scenario line; lines starting with '/' and empty lines were
             // already removed by ToListString, so tmp[0] is safe unless a line holds only
-            // whitespace or "\r". The loop ends after the last line, which stays on screen.
+            // whitespace. The loop ends after the last line, which stays on screen.
             tmp = scenarioList[currentTextLine];
             // A leading '#' marks a command line; everything else is dialogue in the form
             // "name：text" with a full-width colon.
@@ -240,9 +240,7 @@ public class NovelManager : MonoBehaviour
                         break;
                     case "SwayChara":
                         currentPos = int.Parse(commandText[2]);
-                        // This parses an int where the other movement commands parse a float, so a
-                        // fractional speed throws here.
-                        charMoveSpeed = int.Parse(commandText[3]);
+                        charMoveSpeed = float.Parse(commandText[3]);
                         waitTimeTimes = int.Parse(commandText[4]);
                         yield return SwayCharacters();
                         break;
@@ -259,9 +257,10 @@ public class NovelManager : MonoBehaviour
                         break;
                     }
                     // The yield comes before the auto/skip check, so even in those modes each
-                    // dialogue line waits at least one frame.
+                    // dialogue line waits at least one frame; they too wait while the backlog or the
+                    // save or load screen is up.
                     yield return null;
-                    if (isAutoMode || isSkipMode)
+                    if ((isAutoMode || isSkipMode) && !isOnScreenBackLog && !isSaveMode && !isLoadMode)
                     {
                         break;
                     }
@@ -805,9 +804,8 @@ public class NovelManager : MonoBehaviour
         // under Resources/Scenarios with the same name.
         textAsset = Resources.Load("Scenarios/" + currentSceneName) as TextAsset;//シナリオファイルはassets/scripts/Resources/のscenariosフォルダから探してくる
 
-        // Splitting on '\n' only leaves any '\r' at the end of each line in scenarios saved with
-        // CRLF line endings.
-        scenarioList = textAsset.text.Split('\n').ToList();//一文ずつリストにしておく
+        // CRLF line endings are turned into '\n' first, so no line keeps a '\r'.
+        scenarioList = textAsset.text.Replace("\r\n", "\n").Split('\n').ToList();//一文ずつリストにしておく
 
         listLength = scenarioList.Count();//リストの要素を数える
 
@@ -839,9 +837,11 @@ public class NovelManager : MonoBehaviour
 
         while (true)
         {
-            // Skip mode leaves the alpha wherever it was set last and jumps straight out.
+            // Skip mode jumps straight to the end alpha.
             if (color.a >= 1f || isSkipMode)
             {
+                color.a = 1f;
+                BlackOut.GetComponent<Image>().color = color;
                 break;
             }
             else
@@ -873,6 +873,8 @@ public class NovelManager : MonoBehaviour
         {
             if (color.a <= 0f || isSkipMode)
             {
+                color.a = 0f;
+                BlackOut.GetComponent<Image>().color = color;
                 break;
             }
             else
@@ -907,7 +909,7 @@ public class NovelManager : MonoBehaviour
         for (int n = 0; n < novelText[1].Length; n++)
         {
             // The backlog wraps every 16 characters with an indent that lines up under the padded
-            // name. A '$' is skipped rather than turned into a newline.
+            // name. A '$' is skipped rather than turned into a newline, and one at the end ends it.
             if (newLineCount % backLogMax == 0 && newLineCount != 0)
             {
                 backLogText.text += ("\n　　　　　　　");
@@ -915,9 +917,11 @@ public class NovelManager : MonoBehaviour
 
             if (novelText[1][n] == '$')
             {
-                // If '$' is the last character, n++ moves past the end of the text and the next
-                // line throws.
                 n++;
+                if (n >= novelText[1].Length)
+                {
+                    break;
+                }
             }
 
             backLogText.text += novelText[1][n].ToString();
@@ -1006,8 +1010,9 @@ public class NovelManager : MonoBehaviour
     {
         loadSlotNum = slotNum;
         // This stops the script loop, any typing and any running command before the saved state is
-        // restored.
+        // restored, and clears the typing flag that a stopped line would have left set.
         StopAllCoroutines();
+        isStringLine = false;
         StartCoroutine("LoadAndStartGame");
     }
 

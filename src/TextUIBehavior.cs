@@ -112,9 +112,8 @@ public class TextUIBehavior : MonoBehaviour
     {
         if (gameObject.name == "AutoUI" && isAutoMode)
         {
-            // Reuses the hover tint, which also sets isPointerOnUI to true every frame while Auto
-            // is on.
-            PointerEnterBehavior();
+            // Sets the hover tint alone, so isPointerOnUI still follows the pointer.
+            GetComponent<Image>().color = new Color(changeColor, changeColor, changeColor, 1);
         }
     }
 
@@ -123,7 +122,7 @@ public class TextUIBehavior : MonoBehaviour
     {
         if (gameObject.name == "SkipUI" && isSkipMode)
         {
-            PointerEnterBehavior();
+            GetComponent<Image>().color = new Color(changeColor, changeColor, changeColor, 1);
         }
     }
     

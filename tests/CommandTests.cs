@@ -52,6 +52,13 @@ public class CommandTests : SceneTest
     }
 
     [Fact]
+    public void SkipModeEndsAFadeAtOnce()
+    {
+        Play("Stage", "wait 1.5", "click", "wait 1", "click", "wait 0.5", "click", "wait 1.2", "click SkipUI", "wait 0.1");
+        Assert.Equal(0f, ImageOf("BlackOut").color.a);
+    }
+
+    [Fact]
     public void MovCharaMovesRightAndLeftToAnEmptySlot()
     {
         Play("Moves", "wait 0.2");

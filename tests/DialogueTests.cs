@@ -1,4 +1,6 @@
 // Tests: the scenario, dialogue lines, the backlog, auto and skip modes and the text-window buttons.
+using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -53,6 +55,15 @@ public class DialogueTests : SceneTest
     }
 
     [Fact]
+    public void AutoModeWaitsWhileTheBacklogIsUp()
+    {
+        Play("Lines", "wait 0.1", "click BackLogUI", "click AutoUI", "wait 3");
+        Assert.Equal("", TextOf("NameText"));
+        Do("click BackLogUI", "wait 0.1");
+        Assert.Equal("一郎", TextOf("NameText"));
+    }
+
+    [Fact]
     public void SkipModePassesLinesAndDelaysAtOnce()
     {
         Play("Lines", "wait 0.1", "click SkipUI", "wait 0.3");
@@ -76,6 +87,16 @@ public class DialogueTests : SceneTest
     public void ScenarioStopsAfterItsLastLine()
     {
         Play("Lines", "wait 0.1", "click SkipUI", "wait 0.3", "click SkipUI", "click", "wait 0.1", "click", "wait 0.1");
+        Assert.Equal("おわり", TextOf("MainText"));
+        Assert.DoesNotContain(Log(), line => line.StartsWith("Error"));
+    }
+
+    [Fact]
+    public void ScenarioWithCrlfLineEndingsPlaysTheSame()
+    {
+        string folder = Path.Combine(AppContext.BaseDirectory, "Resources", "Scenarios");
+        File.WriteAllText(Path.Combine(folder, "LinesCrlf.txt"), File.ReadAllText(Path.Combine(folder, "Lines.txt")).Replace("\n", "\r\n"));
+        Play("LinesCrlf", "wait 0.1", "click SkipUI", "wait 0.3");
         Assert.Equal("おわり", TextOf("MainText"));
         Assert.DoesNotContain(Log(), line => line.StartsWith("Error"));
     }

@@ -58,6 +58,16 @@ public class SaveLoadTests : SceneTest
     }
 
     [Fact]
+    public void LoadInTheAutoPauseOfALineStillTakesClicks()
+    {
+        Play("Lines", "wait 0.1", "click SaveUI", "wait 0.1", "click Slot1", "click Yes", "wait 0.1", "click Close", "wait 1",
+            "click AutoUI", "click LoadUI", "wait 0.1", "click AutoUI", "click Slot1", "click Yes", "wait 15");
+        Assert.Equal("二郎", TextOf("NameText"));
+        Do("click", "wait 0.1");
+        Assert.Equal("一郎", TextOf("NameText"));
+    }
+
+    [Fact]
     public void PagesStepFromOneToTenAndHideTheButtonAtAnEnd()
     {
         Play("Stage", "click SaveUI", "wait 0.1");
