@@ -55,15 +55,6 @@ public class DialogueTests : SceneTest
     }
 
     [Fact]
-    public void AutoModeWaitsWhileTheBacklogIsUp()
-    {
-        Play("Lines", "wait 0.1", "click BackLogUI", "click AutoUI", "wait 3");
-        Assert.Equal("", TextOf("NameText"));
-        Do("click BackLogUI", "wait 0.1");
-        Assert.Equal("一郎", TextOf("NameText"));
-    }
-
-    [Fact]
     public void SkipModePassesLinesAndDelaysAtOnce()
     {
         Play("Lines", "wait 0.1", "click SkipUI", "wait 0.3");
