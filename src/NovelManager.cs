@@ -340,14 +340,14 @@ public class NovelManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Despite the parameter name, this is the starting x position, and it is passed as 500 or -500
-    /// to start off-screen. The sprite name comes from commandText[2], not [1].
+    /// The starting x position is passed as 500 or -500 to start off-screen. The sprite name comes
+    /// from commandText[2], not [1].
     /// </summary>
-    private void InstantCharactersNotCoroutine(int RightOrLeft)//キャラ画像を生成するだけ
+    private void InstantCharactersNotCoroutine(int positionX)//キャラ画像を生成するだけ
     {
         string s = charactersPath + commandText[2];
         GameObject basePrefab = (GameObject)Resources.Load(prefabPath + "Character1");
-        characters[currentPos] = Instantiate(basePrefab, new Vector3(RightOrLeft, charImagePositionY, 0f), Quaternion.identity);
+        characters[currentPos] = Instantiate(basePrefab, new Vector3(positionX, charImagePositionY, 0f), Quaternion.identity);
         characters[currentPos].gameObject.name = commandText[2];
         characters[currentPos].transform.SetParent(canvas.transform, false);
         characters[currentPos].GetComponent<Image>().sprite = Resources.Load<Sprite>(s);
@@ -1063,11 +1063,11 @@ public class NovelManager : MonoBehaviour
     }
 
     //更なる負荷分散
-    private void InstantCharactersForLoad(float RightOrLeft, int pos)//InstantCharactersの負荷分散用
+    private void InstantCharactersForLoad(float positionX, int pos)//InstantCharactersの負荷分散用
     {
         string s = charactersPath + loadCharaName[pos];
         GameObject basePrefab = (GameObject)Resources.Load(prefabPath + "Character1");
-        characters[currentPos] = Instantiate(basePrefab, new Vector3(RightOrLeft, charImagePositionY, 0f), Quaternion.identity);
+        characters[currentPos] = Instantiate(basePrefab, new Vector3(positionX, charImagePositionY, 0f), Quaternion.identity);
         characters[currentPos].gameObject.name = loadCharaName[pos];
         characters[currentPos].transform.SetParent(canvas.transform, false);
         characters[currentPos].GetComponent<Image>().sprite = Resources.Load<Sprite>(s);
