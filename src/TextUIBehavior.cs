@@ -40,10 +40,7 @@ public class TextUIBehavior : MonoBehaviour
     //ポインタが当たった時
     public void PointerEnterBehavior()
     {
-        var image = GetComponent<Image>().color;
-        // The read colour is discarded; only the fixed grey is applied.
-        image = new Color(changeColor, changeColor, changeColor, 1);
-        GetComponent<Image>().color = image;
+        GetComponent<Image>().color = new Color(changeColor, changeColor, changeColor, 1);
         // Lets other code tell whether a click fell on this UI rather than on the text window.
         isPointerOnUI = true;
     }
@@ -51,9 +48,7 @@ public class TextUIBehavior : MonoBehaviour
     //ポインタが当たっていないとき
     public void PointerExitBehavior()
     {
-        var image = GetComponent<Image>().color;
-        image = new Color(1, 1, 1, 1);
-        GetComponent<Image>().color = image;
+        GetComponent<Image>().color = new Color(1, 1, 1, 1);
         isPointerOnUI = false;
     }
 
