@@ -429,11 +429,10 @@ public class NovelManager : MonoBehaviour
                     {
                         charTransform.x = charImagePositionX[toMovePos];
                         charRect.localPosition = charTransform;
-                        characters[toMovePos] = characters[currentPos].gameObject;
                         // The target slot gets a new copy of the moved sprite, and the original is
                         // destroyed one frame later, after the copy has been drawn, so there is no
                         // blank frame.
-                        characters[toMovePos] = Instantiate(characters[toMovePos].gameObject, new Vector2(charImagePositionX[toMovePos], charImagePositionY), Quaternion.identity);
+                        characters[toMovePos] = Instantiate(characters[currentPos].gameObject, new Vector2(charImagePositionX[toMovePos], charImagePositionY), Quaternion.identity);
                         characters[toMovePos].transform.SetParent(canvas.transform, false);
                         characters[toMovePos].gameObject.name = characters[currentPos].gameObject.name;
                         SortOrderCharImage(characters[toMovePos]);
@@ -463,8 +462,7 @@ public class NovelManager : MonoBehaviour
                     {
                         charTransform.x = charImagePositionX[toMovePos];
                         charRect.localPosition = charTransform;
-                        characters[toMovePos] = characters[currentPos].gameObject;
-                        characters[toMovePos] = Instantiate(characters[toMovePos].gameObject, new Vector2(charImagePositionX[toMovePos], charImagePositionY), Quaternion.identity);
+                        characters[toMovePos] = Instantiate(characters[currentPos].gameObject, new Vector2(charImagePositionX[toMovePos], charImagePositionY), Quaternion.identity);
                         characters[toMovePos].transform.SetParent(canvas.transform, false);
                         characters[toMovePos].gameObject.name = characters[currentPos].gameObject.name;
                         SortOrderCharImage(characters[toMovePos]);
